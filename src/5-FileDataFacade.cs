@@ -891,9 +891,9 @@ namespace ExplorerFramework
             get { return mIgnoreFilters; }
             set
             {
-                // Changing this does not mark the filtered list dirty. It applies the next time
-                // ApplyFilter runs with a dirty filtered list.
+                // Marks the filtered list dirty, so the next ResetTraversalList applies it.
                 mIgnoreFilters = value;
+                FilteredListDirty = true;
             }
         }
 #endregion
@@ -1492,7 +1492,7 @@ namespace ExplorerFramework
             // AND gives true when any enabled item rejects the node, and OR only when all do. With
             // no enabled filters Any is false and All is true. DataFacade avoids the empty case by
             // checking IsAnyFilterEnabled first.
-            return FilterMode == FilterMode.AND
+            return FilterMode == FilterMode.PassAll
                 ? mEnabledFilterCache.Any(f => f.Filter(node))
                 : mEnabledFilterCache.All(f => f.Filter(node));
         }
