@@ -17,39 +17,31 @@ namespace CSharpUtilities
 		public void AddHandler(Delegate handler)
 		{
 			if (handler == null) return;
-			lock (mEntries)
+			foreach (Delegate single in handler.GetInvocationList())
 			{
-				foreach (Delegate single in handler.GetInvocationList())
-				{
-					mEntries.Add(new Entry(single));
-				}
+				mEntries.Add(new Entry(single));
 			}
 		}
 
 		public void RemoveHandler(Delegate handler)
 		{
 			if (handler == null) return;
-			lock (mEntries)
+			foreach (Delegate single in handler.GetInvocationList())
 			{
-				foreach (Delegate single in handler.GetInvocationList())
-				{
-					int index = mEntries.FindIndex(entry => entry.Matches(single));
-					if (index >= 0) mEntries.RemoveAt(index);
-				}
+				int index = mEntries.FindIndex(entry => entry.Matches(single));
+				if (index >= 0) mEntries.RemoveAt(index);
 			}
 		}
 
 		public void Raise(object sender, EventArgs e)
 		{
+			// The live handlers are taken first, so a handler may add or remove handlers.
 			var live = new List<Delegate>();
-			lock (mEntries)
+			mEntries.RemoveAll(entry => entry.IsDead);
+			foreach (Entry entry in mEntries)
 			{
-				mEntries.RemoveAll(entry => entry.IsDead);
-				foreach (Entry entry in mEntries)
-				{
-					Delegate handler = entry.CreateHandler();
-					if (handler != null) live.Add(handler);
-				}
+				Delegate handler = entry.CreateHandler();
+				if (handler != null) live.Add(handler);
 			}
 			foreach (Delegate handler in live)
 			{

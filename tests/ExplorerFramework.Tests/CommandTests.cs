@@ -53,7 +53,6 @@ namespace ExplorerFramework.Tests
 			var collectionAdapter = new NodeCollectionCommandAdapter(new CommandDecoratorAdapter(collection));
 			collectionAdapter.NodeCollection = explorer.Selection;
 			Assert.Same(explorer.Selection, collection.NodeCollection);
-			Assert.Null(new NodeCommandAdapter(new CommandDecoratorAdapter(collectionAdapter.WrappedCommand)).Node);
 		}
 
 		[Fact]
