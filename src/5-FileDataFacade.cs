@@ -110,6 +110,11 @@ namespace ExplorerFramework
             // otherwise the full list. List.Sort is not stable, so nodes that compare equal may
             // swap places.
             GetTraversalList( ).Sort(new PropertySortComparer(mSortSpecification));
+
+            // The nodes have moved, so their cached positions are renumbered and bound views are
+            // told to reread the list.
+            CacheTraversalListIndices();
+            DelegateCaller.Call(mListResetChanged, this, new ListChangedEventArgs(ListChangedType.Reset, 0));
         }
 
         /// <summary>
@@ -872,8 +877,9 @@ namespace ExplorerFramework
                 mIncludeFilteredParents = value;
                 // Parent inclusion can only change the result when the filter actually removed
                 // nodes. If the filtered list is as long as the full list, nothing is marked
-                // dirty.
-                if (mFilteredList != null && mTraversalNodeList != null && mFilteredList.Count < mTraversalNodeList.Count)
+                // dirty when inclusion is turned on; turning it off always does, because the
+                // appended parents may be what made the lists equally long.
+                if (mFilteredList != null && mTraversalNodeList != null && (!value || mFilteredList.Count < mTraversalNodeList.Count))
                 {
                     FilteredListDirty = true;
                 }
@@ -1049,6 +1055,10 @@ namespace ExplorerFramework
         /// <param name="disposing">if set to <c>true</c> [disposing].</param>
         protected virtual void Dispose(bool disposing)
         {
+            // On the finalizer thread the nodes, filter and registry are left alone: they are
+            // managed objects that other threads may still use.
+            if (!disposing) return;
+
             // Nodes are released first, while the filter model and traversal are still attached.
             ReleaseTraversalNodes();
 
@@ -1141,6 +1151,14 @@ namespace ExplorerFramework
                 // A null filtered list means "no active filter", and GetTraversalList then serves
                 // the full list. IgnoreFilters takes this branch even when filters are enabled.
                 mFilteredList = null;
+                CacheTraversalListIndices();
+            }
+
+            // The rebuilt view is in traversal order, so a stored sort is applied again and the
+            // positions are renumbered.
+            if (IsSorted)
+            {
+                GetTraversalList().Sort(new PropertySortComparer(mSortSpecification));
                 CacheTraversalListIndices();
             }
         }

@@ -192,14 +192,16 @@ namespace ExplorerFramework
         }
 
         /// <summary>
-        /// Sorts the visible list in place. While a filter is active only the filtered copy is
-        /// reordered, and the next refilter copies again from the full list in that list's own
-        /// order.
+        /// Sorts the visible list in place, renumbers the nodes' cached positions and tells bound
+        /// views to reread the list. While a filter is active only the filtered copy is
+        /// reordered; the next refilter sorts its new copy again.
         /// </summary>
         public void ApplySort(ListSortDescriptionCollection sorts)
         {
             mSortSpecification = sorts;
             GetTraversalList().Sort(new PropertySortComparer(mSortSpecification));
+            CacheTraversalListIndices();
+            DelegateCaller.Call(mListResetChanged, this, new ListChangedEventArgs(ListChangedType.Reset, 0));
         }
 
         public FilterModel FilterModel
@@ -801,11 +803,12 @@ namespace ExplorerFramework
 
                 mIncludeFilteredParents = value;
 
-                // The filter is rebuilt only when the filtered list is shorter than the full list;
-                // if it has all 10 of 10 nodes, toggling parent inclusion marks nothing.
+                // Turning inclusion on rebuilds the filter only when the filtered list is shorter
+                // than the full list; if it has all 10 of 10 nodes, that marks nothing. Turning it
+                // off always does, since appended parents may have filled the list up to 10.
                 if (mFilteredList != null
                     && mTraversalNodeList != null
-                    && mFilteredList.Count < mTraversalNodeList.Count
+                    && (!value || mFilteredList.Count < mTraversalNodeList.Count)
                 )
                 {
                     FilteredListDirty = true;
@@ -917,11 +920,13 @@ namespace ExplorerFramework
 
         /// <summary>
         /// Releases the nodes, clears the event fields, and detaches from the filter model and the
-        /// registry through their setters, which remove this object's handlers; it does the same
-        /// work when called from the finalizer.
+        /// registry through their setters, which remove this object's handlers; called from the
+        /// finalizer it leaves these managed objects alone.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
+            if (!disposing) return;
+
             ReleaseTraversalNodes();
 
             TraversalNodeItemChanged = null;
@@ -1017,6 +1022,13 @@ namespace ExplorerFramework
             else
             {
                 mFilteredList = null;
+                CacheTraversalListIndices();
+            }
+
+            // The rebuilt view is in traversal order, so a stored sort is applied again.
+            if (IsSorted)
+            {
+                GetTraversalList().Sort(new PropertySortComparer(mSortSpecification));
                 CacheTraversalListIndices();
             }
         }

@@ -6,14 +6,14 @@ namespace ExplorerFramework
 {
     /// <summary>
     /// x == y compares references. Boxed numbers are separate objects, so in practice this holds
-    /// only when both are null.
+    /// only when both are null, which counts as equal and therefore matches.
     /// </summary>
     public class DecimalIsLessThanOrEqualComparison : StatelessComparisonPredicate
     {
         public override bool Evaluate(object x, object y)
         {
             if (x == y)
-                return false;
+                return true;
 
             var lhs = x as IConvertible;
             if (lhs == null)

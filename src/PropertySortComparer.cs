@@ -37,12 +37,16 @@ namespace ExplorerFramework
 				object rhsPropertyValue = sorter.PropertyDescriptor.GetValue(rhs);
 
 				IComparable comparisonTarget = lhsPropertyValue as IComparable;
+				IComparable reverseTarget = rhsPropertyValue as IComparable;
 
-				// A key whose lhs value is null or not IComparable is skipped, as if the two
-				// values were equal.
-				if (comparisonTarget != null)
+				// A key whose values are both null or not IComparable is skipped, as if the two
+				// values were equal. When only the rhs value is IComparable, it is compared the
+				// other way round and the sign flipped, so a null sorts first on either side.
+				if (comparisonTarget != null || reverseTarget != null)
 				{
-					int outcome = comparisonTarget.CompareTo(rhsPropertyValue);
+					int outcome = comparisonTarget != null
+						? comparisonTarget.CompareTo(rhsPropertyValue)
+						: -reverseTarget.CompareTo(lhsPropertyValue);
 
 					if (outcome != 0 && sorter.SortDirection.Equals(ListSortDirection.Ascending))
 					{

@@ -132,9 +132,14 @@ namespace ExplorerFramework.Tests
 		[Fact]
 		public void SortsByOneOrSeveralProperties()
 		{
-			DataFacade facade = Facade(Item.Sample());
+			Item root = Item.Sample();
+			DataFacade facade = Facade(root);
+			var log = new List<string>();
+			facade.ListChanged += (s, e) => log.Add(e.ListChangedType.ToString());
 			facade.ApplySort(new NameProperty(), ListSortDirection.Descending);
 			Assert.Equal(new[] { "root", "b", "a1", "a" }, Names(facade));
+			Assert.Equal(new[] { 0, 1, 2, 3 }, facade.Select(n => n.CachedListIndex));
+			Assert.Equal(new[] { "Reset" }, log);
 
 			facade.ApplySort(new ListSortDescriptionCollection(new[]
 			{
@@ -142,6 +147,17 @@ namespace ExplorerFramework.Tests
 				new ListSortDescription(new NameProperty(), ListSortDirection.Descending),
 			}));
 			Assert.Equal(new[] { "b", "a1", "a", "root" }, Names(facade));
+
+			// A null value sorts before any other, whichever side of the comparison it is on.
+			root.Children[0].Name = null;
+			facade.ApplySort(new NameProperty(), ListSortDirection.Ascending);
+			Assert.Equal(new[] { null, "a1", "b", "root" }, Names(facade));
+
+			// A rebuilt and filtered list keeps the sort.
+			facade.FilterModel.AddFilter(new PropertyEqualsFilterItem(new NameProperty(), "b") { Enabled = true });
+			facade[0].RaiseTraversalChanged();
+			facade.ResetTraversalList();
+			Assert.Equal(new[] { null, "a1", "root" }, Names(facade));
 		}
 
 		[Fact]
