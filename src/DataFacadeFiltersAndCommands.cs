@@ -1787,7 +1787,7 @@ namespace ExplorerFramework
     public class NodeCollectionCommandAdapter : NodeCollectionCommand
     {
         private readonly Command mWrappedCommand;
-        private readonly NodeCollectionCommand mNodeCollectionCommnad;
+        private readonly NodeCollectionCommand mNodeCollectionCommand;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="NodeCollectionCommandAdapter"/> class.
@@ -1796,12 +1796,12 @@ namespace ExplorerFramework
         public NodeCollectionCommandAdapter(Command wrappedCommand)
         {
             mWrappedCommand     = wrappedCommand;
-            mNodeCollectionCommnad = wrappedCommand as NodeCollectionCommand;
+            mNodeCollectionCommand = wrappedCommand as NodeCollectionCommand;
 
             // When the wrapped command is not a node collection command itself, the decorator
             // chain is searched. If none is found, Node and NodeCollection read null and ignore
             // writes.
-            if (mNodeCollectionCommnad == null)
+            if (mNodeCollectionCommand == null)
             {
                 // Some people like to wrap commands on top of each other;
                 // therefore node collection commands can occur deeper in the
@@ -1811,10 +1811,10 @@ namespace ExplorerFramework
                          decorator = decorator.WrappedCommand as CommandDecoratorAdapter
                     )
                 {
-                    mNodeCollectionCommnad = decorator.WrappedCommand as NodeCollectionCommand;
+                    mNodeCollectionCommand = decorator.WrappedCommand as NodeCollectionCommand;
                     // The walk stops at the first node collection command found, the outermost one
                     // in the chain.
-                    if(mNodeCollectionCommnad != null) break;
+                    if(mNodeCollectionCommand != null) break;
                 }
             }
         }
@@ -1842,8 +1842,8 @@ namespace ExplorerFramework
         /// <value>The traversalNode.</value>
         public override TraversalNode Node
         {
-            get { return mNodeCollectionCommnad != null ? mNodeCollectionCommnad.Node : null; }
-            set { if(mNodeCollectionCommnad != null) mNodeCollectionCommnad.Node = value; }
+            get { return mNodeCollectionCommand != null ? mNodeCollectionCommand.Node : null; }
+            set { if(mNodeCollectionCommand != null) mNodeCollectionCommand.Node = value; }
         }
 
         /// <summary>
@@ -1852,8 +1852,8 @@ namespace ExplorerFramework
         /// <value>The node collection.</value>
         public override ICollection<TraversalNode> NodeCollection
         {
-            get { return mNodeCollectionCommnad != null ? mNodeCollectionCommnad.NodeCollection : null; }
-            set { if(mNodeCollectionCommnad != null) mNodeCollectionCommnad.NodeCollection = value; }
+            get { return mNodeCollectionCommand != null ? mNodeCollectionCommand.NodeCollection : null; }
+            set { if(mNodeCollectionCommand != null) mNodeCollectionCommand.NodeCollection = value; }
         }
 
         /// <summary>

@@ -48,11 +48,11 @@ namespace ExplorerFramework
 		{
 			// The key is checked before the write because afterwards it is always present, and the
 			// added-or-replaced distinction would be lost.
-			bool wasConstained = mPropertyCollection.ContainsKey(property.Name);
+			bool wasContained = mPropertyCollection.ContainsKey(property.Name);
 
 			mPropertyCollection[property.Name] = property;
 
-			if(wasConstained)
+			if(wasContained)
 			{
 				// The descriptor that was replaced is not disposed here. Only RemoveProperty
 				// disposes a descriptor.
