@@ -44,9 +44,7 @@ namespace ExplorerFramework {
 
     /// <summary>Raises the CheckedChanged event.</summary>
     protected void RaiseCheckedChanged() {
-      // Copy the handler first so it cannot change between reading it and invoking it.
-      EventHandler handler = CheckedChanged;
-      DelegateCaller.Call(handler, this, EventArgs.Empty);
+      DelegateCaller.Call(CheckedChanged, this, EventArgs.Empty);
     }
 
     /// <summary>Occurs when the Checked property has changed.</summary>

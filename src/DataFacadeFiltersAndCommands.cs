@@ -676,7 +676,7 @@ namespace ExplorerFramework
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return ((IEnumerable<TraversalNode>)this).GetEnumerator();
+            return GetEnumerator();
         }
 
 #endregion
@@ -1664,8 +1664,6 @@ namespace ExplorerFramework
         private void HandleFilterListChanged(object                                   sender,
                                              System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            var currentFilters = new List<IFilterItem>();
-
             if (e.OldItems != null)
                 if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove ||
                     e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Replace ||
@@ -1676,7 +1674,6 @@ namespace ExplorerFramework
                         // Handlers come off removed items and go onto added ones, so only filters
                         // in the list can invalidate the cache.
                         filter.PropertyChanged -= HandleFilterPropertyChanged;
-                        if (filter.Enabled) currentFilters.Add(filter);
                     }
                 }
 
@@ -1688,7 +1685,6 @@ namespace ExplorerFramework
                     foreach (var filter in e.NewItems.Cast<IFilterItem>())
                     {
                         filter.PropertyChanged += HandleFilterPropertyChanged;
-                        if (filter.Enabled) currentFilters.Add(filter);
                     }
                 }
 
