@@ -1322,8 +1322,6 @@ namespace ExplorerFramework
         private bool                          mIgnoreFilters;
         #endregion
 
-        #region 01-Campfire
-
         #region Fields
         /// <summary>
         /// The list starts empty rather than null, so reads before the first reset return nothing
@@ -1347,7 +1345,6 @@ namespace ExplorerFramework
         /// A default model with no enabled filters leaves the list unfiltered.
         /// </summary>
         private FilterModel  mFilterModel    = new FilterModel();
-        #endregion
         #endregion
     }
 

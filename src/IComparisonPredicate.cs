@@ -1,6 +1,6 @@
 /*
  * Evaluate takes two untyped objects and returns a bool, and DisplayName gives readable text; the
- * string comparisons in this document override both members.
+ * comparisons in this library implement both members.
  */
 using ExplorerFramework;
 
